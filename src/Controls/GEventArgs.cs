@@ -1,0 +1,14 @@
+namespace usb2wifi.Controls;
+
+/// <summary>
+/// Carries the index of the chosen row to event handlers.
+/// </summary>
+public class GEventArgs : EventArgs
+{
+    public int Inx { get; set; }
+
+    public GEventArgs(int inx)
+    {
+        Inx = inx;
+    }
+}

@@ -1,0 +1,47 @@
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Layouts;
+
+namespace usb2wifi.Controls;
+
+public partial class Led : ContentView
+{
+    bool on = false;
+
+    public bool On
+    {
+        get { return on; }
+        // Every assignment refreshes the lamp, even when the value is unchanged.
+        set 
+        { 
+            on = value;
+            Updating();
+        }
+    }
+
+	public Led()
+	{
+		InitializeComponent();
+	}
+
+    /// <summary>
+    /// Keeps exactly one lamp image visible, and the label text follows the state.
+    /// </summary>
+    public void Updating()
+    {
+        if (on)
+        {
+            onfLed.IsVisible = true;
+            offLed.IsVisible = false;
+            l1.Text = "USB Connected";
+        }
+        else
+        {
+            onfLed.IsVisible = false;
+            offLed.IsVisible = true;
+            l1.Text = "USB Not Connected";
+        }
+    }
+}
