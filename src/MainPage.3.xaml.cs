@@ -9,8 +9,6 @@ using Microsoft.Maui.Controls.Compatibility;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Controls.Platform;
 using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Internals;
-using Maui.Controls.Sample;
 using usb2wifi;
 using System.Timers;
 using Microsoft.Maui.Dispatching;

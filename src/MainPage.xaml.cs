@@ -25,6 +25,14 @@ namespace usb2wifi
         string ramUsb = "floppy";
         string usbStick = "0";
 
+        // How many one-second tries a reading method makes while it waits for the stick's answer.
+        const int TIMEOUT = 30;
+        VerticalStackLayout[] pages;
+        Thread usbThread;
+        // Set by the stick checker thread and read by the command handlers.
+        volatile bool usb;
+        volatile string path;
+
         public MainPage()
         {
             InitializeComponent();

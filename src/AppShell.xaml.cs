@@ -1,0 +1,9 @@
+namespace usb2wifi;
+
+public partial class AppShell : Shell
+{
+    public AppShell()
+    {
+        InitializeComponent();
+    }
+}
