@@ -112,6 +112,8 @@ public sealed class Host
 
     string? Act(string[] words)
     {
+        if (words.Length < 2)
+            throw new ArgumentException("unknown command " + words[0]);
         var view = Page.FindByName(words[1]) as Element ?? throw new ArgumentException("no view named " + words[1]);
         var rest = words.Length > 2 ? words[2] : "";
         switch (words[0])
@@ -162,7 +164,7 @@ public sealed class Host
     {
         var parts = new List<string>();
         if (element is VisualElement ve)
-            parts.Add((ve.IsVisible ? "shown" : "hidden") + (ve.IsEnabled ? "" : ", disabled"));
+            parts.Add((ve.IsVisible ? "shown" : "hidden") + (ve.IsEnabled ? "" : ", disabled") + (ve.TranslationX == 0 ? "" : $", moved to x {ve.TranslationX}"));
         switch (element)
         {
             case GButton b: parts.Add(b.Check ? "checked" : "unchecked"); break;
