@@ -743,6 +743,9 @@ public partial class MainPage : ContentPage
 
     void changeFlashImageSizeBtn_Clicked(object sender, EventArgs e)
     {
+        // imageFlash is whatever imageFlash1 last selected, sent unquoted.
+        WriteSimpleCommand("usbwifi --flashimage " + imageFlash);
+        Task.Run(() => ReadOutOk("Flash Image size set succesfull!", "Flash Image size set error!", changeRebootLoader));
     }
 
     void changeRamdiskSizeBtn_Clicked(object sender, EventArgs e)
