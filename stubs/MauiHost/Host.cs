@@ -20,10 +20,13 @@ public sealed class Host
 {
     readonly UiThread ui;
     readonly Action<string> output;
-    readonly ConcurrentQueue<TaskCompletionSource<string>> questions = new();
+    readonly ConcurrentQueue<(TaskCompletionSource<string> Answer, string? Cancel)> questions = new();
     Window window = null!;
 
     public MainPage Page { get; private set; } = null!;
+
+    /// <summary>True while a prompt or an action sheet waits for its answer.</summary>
+    public bool Asking => !questions.IsEmpty;
 
     Host(Action<string> output)
     {
@@ -67,10 +70,10 @@ public sealed class Host
 
     Task<string> Ask(string question, string? cancel)
     {
-        var answer = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
-        questions.Enqueue(answer);
+        var answer = new TaskCompletionSource<string>();
+        questions.Enqueue((answer, cancel));
         output(question);
-        return answer.Task.ContinueWith(t => t.Result == cancel ? null! : t.Result);
+        return answer.Task;
     }
 
     static void SetInternal(Type type, string method, object value) =>
@@ -79,9 +82,10 @@ public sealed class Host
     /// <summary>Runs one typed line: the answer to an open question, or a command. False after quit.</summary>
     public bool Execute(string line)
     {
-        if (questions.TryDequeue(out var answer))
+        if (questions.TryDequeue(out var question))
         {
-            answer.SetResult(line);
+            // The app's code after its await is queued on the UI thread before the next line runs.
+            question.Answer.SetResult(line == question.Cancel ? null! : line);
             return true;
         }
         var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);

@@ -101,6 +101,8 @@ public sealed class Stick
             return "ERROR: malformed command";
         var option = match.Groups[1].Value;
         var value = match.Groups[2].Value;
+        // A quoted value may be empty ("" clears a setting); a bare one may not.
+        var given = value != "";
         if (value.StartsWith('"'))
         {
             if (value.Length < 2 || !value.EndsWith('"'))
@@ -109,7 +111,7 @@ public sealed class Stick
         }
         if (!NoValue.Contains(option) && !WithValue.Contains(option))
             return "ERROR: unknown option " + option;
-        if (NoValue.Contains(option) != (value == ""))
+        if (NoValue.Contains(option) == given)
             return NoValue.Contains(option) ? $"ERROR: {option} takes no value" : $"ERROR: {option} needs a value";
         try
         {
