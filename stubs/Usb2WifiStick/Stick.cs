@@ -77,10 +77,13 @@ public sealed class Stick
             Thread.Sleep(50);
             if (!File.Exists(command) || File.GetLastWriteTimeUtc(command) == seen)
                 continue;
-            seen = File.GetLastWriteTimeUtc(command);
+            // The app truncates COMMAND.txt and then writes it: a text read between the two, or one
+            // whose file changed while it was read, is read again on the next turn, not answered twice.
+            var stamp = File.GetLastWriteTimeUtc(command);
             var text = File.ReadAllText(command);
-            if (text.Length == 0)
+            if (text.Length == 0 || File.GetLastWriteTimeUtc(command) != stamp)
                 continue;
+            seen = stamp;
             var reply = Answer(text);
             log(text + "  ->  " + (reply?.Replace("\r", "").Replace("\n", " | ") ?? "(no answer)"));
             if (reply == null)
