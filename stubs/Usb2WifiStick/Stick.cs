@@ -89,7 +89,7 @@ public sealed class Stick
             if (reply == null)
                 continue;
             // The app empties OUT.txt after it writes the command: the answer goes in after that.
-            for (var wait = 0; wait < 100 && !(File.Exists(output) && new FileInfo(output).Length == 0
+            for (var wait = 0; wait < 500 && !(File.Exists(output) && new FileInfo(output).Length == 0
                 && File.GetLastWriteTimeUtc(output) >= seen); wait++)
                 Thread.Sleep(20);
             File.WriteAllText(output, reply, new UTF8Encoding(false));
