@@ -668,8 +668,8 @@ public partial class MainPage : ContentPage
             }
         }
 
-        // The original untrimmed text is sent here, not the trimmed newIp that was validated.
-        WriteSimpleCommand("usbwifi --ip \"" + StaticIPTxt.Text + "\"");
+        // The trimmed text is sent, as it was validated.
+        WriteSimpleCommand("usbwifi --ip \"" + StaticIPTxt.Text?.Trim() + "\"");
         Task.Run(new Action(() =>
         {
             ReadOutOk("Static IP Address set succesfull!",
@@ -690,7 +690,7 @@ public partial class MainPage : ContentPage
             }
         }
 
-        WriteSimpleCommand("usbwifi --gateway \"" + GatewayIPTxt.Text + "\"");
+        WriteSimpleCommand("usbwifi --gateway \"" + GatewayIPTxt.Text?.Trim() + "\"");
         Task.Run(new Action(() =>
         {
             ReadOutOk("Gateway IP Address set succesfull!",
@@ -893,7 +893,7 @@ public partial class MainPage : ContentPage
             }
         }
 
-        WriteSimpleCommand("usbwifi --arpingtarget \"" + PingTargetTxt.Text + "\"");
+        WriteSimpleCommand("usbwifi --arpingtarget \"" + PingTargetTxt.Text?.Trim() + "\"");
         Task.Run(new Action(() =>
         {
             ReadOutOk("Ping Target set succesfull!", "Ping Target set error!", PingTargetLoader);

@@ -89,10 +89,11 @@ namespace usb2wifi
         }
         void DetectUsb(DriveInfo[] drives)
         {
-            // The flag starts false on each pass. If no drive matches, or enumeration throws
-            // (GetAllDrives returns null on error, which makes the loop throw), the finally block
-            // clears path and turns the LED off.
-            usb = false;
+            // The pass finds the stick into a local flag, and usb changes only once the pass is done,
+            // so a command sent mid-scan does not see it briefly false. If no drive matches, or
+            // enumeration throws (GetAllDrives returns null on error, which makes the loop throw),
+            // the finally block clears path and turns the LED off.
+            bool found = false;
 
             try
             {
@@ -107,7 +108,7 @@ namespace usb2wifi
                         {
 
 
-                            usb = true;
+                            found = true;
                             MainThread.BeginInvokeOnMainThread(new Action(() =>
                             {
                                 led1.On = true;
@@ -117,7 +118,7 @@ namespace usb2wifi
 
                             // The loop does not stop at a match, so the last drive whose label
                             // contains USB2WIFI sets path.
-                            path = d.VolumeLabel + "/USBWIFI/COMMAND.txt";
+                            path = d.Name + "/USBWIFI/COMMAND.txt";
                         }
 
                     }
@@ -139,6 +140,7 @@ namespace usb2wifi
             }
             finally
             {
+                usb = found;
                 if (!usb)
                 {
                     path = null;
@@ -903,7 +905,7 @@ namespace usb2wifi
 				}
 			}
 
-            WriteSimpleCommand("usbwifi --shareip \"" + ipOverrideTxt.Text + "\"");
+            WriteSimpleCommand("usbwifi --shareip \"" + ipOverrideTxt.Text?.Trim() + "\"");
 
             Task.Run(() =>
             {
@@ -944,7 +946,7 @@ namespace usb2wifi
 				}
 			}
 
-            WriteSimpleCommand("usbwifi --fullscanrange \"" + FullScanRangeTxt.Text + "\"");
+            WriteSimpleCommand("usbwifi --fullscanrange \"" + FullScanRangeTxt.Text?.Trim() + "\"");
 
             Task.Run(() =>
             {
