@@ -37,8 +37,8 @@ public partial class GButton : ContentView
 
     private void Tap_Tapped(object sender, Microsoft.Maui.Controls.TappedEventArgs e)
     {
-        // RowIndex carries the CallIndex value, letting one handler tell several buttons apart.
-        OnClick?.Invoke(this,new GEventArgs { RowIndex=int.Parse(l1.ClassId)});
+        // Inx carries the CallIndex value, letting one handler tell several buttons apart.
+        OnClick?.Invoke(this,new GEventArgs(int.Parse(l1.ClassId)));
     }
 
     private void Pointer_PointerExited(object sender, Microsoft.Maui.Controls.PointerEventArgs e)

@@ -92,15 +92,15 @@ public partial class GGrid : ContentView
                 };
                 l.WidthRequest = widths[j];
 				l.RowIndex = id;
-				// With five widths the second value goes to column 3 and the others shift right
-				// past it, so j=0 stays 0 and j=2 goes to 3.
+				// With five widths the second value goes to column 3 and the ones after it move left
+				// into its place, so j=0 stays 0, j=2 goes to 1 and j=3 to 2.
 				if (sp && j == 1)
 				{
 					l.OnSelect += Label_OnSelect;
                     grid1.Add(l,widths.Length-2, id + 1);
                 }
                 else
-					grid1.Add(l,sp?((j>0?j+1:j)):j, id + 1);
+					grid1.Add(l,sp?((j>1?j-1:j)):j, id + 1);
             }else
             {
 				// Sig is set to the row id, so the number of red bars follows the id passed in.

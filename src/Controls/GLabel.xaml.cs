@@ -19,7 +19,7 @@ namespace usb2wifi.Controls
 
 		private void Tap_Tapped(object sender, TappedEventArgs e)
 		{
-			OnSelect?.Invoke(this, new GLabelEventArgs() {  RowIndex=this.RowIndex}); 
+			OnSelect?.Invoke(this, new GLabelEventArgs(this.RowIndex)); 
 		}
 
 		/// <summary>

@@ -25,8 +25,9 @@ public partial class Rating : ContentView,ISelectingRow
 				{
 					l.ClassId = value.ToString();
 					l.RowIndex = value;
-					// Each set adds another handler, so setting Sig twice raises OnSelect twice
-					// per tap.
+					// The handler is taken off first, so setting Sig again still raises OnSelect
+					// once per tap.
+					l.OnSelect -= L_OnSelect;
 					l.OnSelect += L_OnSelect;
 				}
 				if (g is ISelectingRow sg)
@@ -80,9 +81,10 @@ public partial class Rating : ContentView,ISelectingRow
             }
 			else
             {
-				// Grey bars get no OnSelect handler, so tapping them selects nothing; Rebuild
-				// wires neither colour.
-				pane.Add(new GLabel() { ClassId = sig.ToString(), HorizontalTextAlignment=TextAlignment.Center, Text = "▮", FontSize = 22, TextColor = Colors.Grey, RowIndex = sig, BackgroundColor = Colors.Wheat });
+				// Grey bars select the row too, as Rebuild's bars do.
+				var gb = new GLabel() { ClassId = sig.ToString(), HorizontalTextAlignment=TextAlignment.Center, Text = "▮", FontSize = 22, TextColor = Colors.Grey, RowIndex = sig, BackgroundColor = Colors.Wheat };
+				gb.OnSelect += L_OnSelect;
+				pane.Add(gb);
             }
 
 		}
@@ -123,5 +125,8 @@ public partial class Rating : ContentView,ISelectingRow
 			}
 
 		}
+		foreach (var b in pane.Children)
+			if (b is GLabel l)
+				l.OnSelect += L_OnSelect;
 	}
 }

@@ -23,7 +23,7 @@ public partial class TabControl : ContentView
     {
 		EventHandler<TappedEventArgs> onTapped = (o, e) =>
 		{
-			// The tapped Border's index among v1's children becomes SegmentIndex.
+			// The tapped Border's index among v1's children becomes SelectedIndex.
 			var n=v1.Children.IndexOf(o as Border);
 			for (int i = 0; i < v1.Children.Count; i++)
 			{
@@ -33,7 +33,7 @@ public partial class TabControl : ContentView
 				else
 					(v1.Children[i] as Border)!.BackgroundColor = Color.FromArgb("#F9f9f9");
 			}
-			TabChanged?.Invoke(this, new TabEventArgs() { SegmentIndex=n});
+			TabChanged?.Invoke(this, new TabEventArgs(n));
 		};
         for (int i=0;i<tabs.Length;i++)
         {
