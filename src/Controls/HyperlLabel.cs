@@ -1,23 +1,38 @@
 using Microsoft.Maui.ApplicationModel;
 
-namespace usb2wifi.Controls;
-
-public class HyperlLabel : Label
+namespace usb2wifi.Controls
 {
-    public string? HLink { get; set; }
-    public HyperlLabel()
+    public class HyperlLabel:Label
     {
-        var t = new TapGestureRecognizer();
-        t.Tapped += T_Tapped;
-        GestureRecognizers.Add(t);
-    }
+        private string hl = "";
+        /// <summary>
+        /// The label shows only the text after the last '/', so a link like a/b/c.html shows
+        /// "c.html"; a null value throws.
+        /// </summary>
+        public string HLink { set 
+            {
+                var l1 = value.LastIndexOf('/');
+                Text = value.Substring(l1 + 1);
+                hl = value;
+            } 
+        }
+        public HyperlLabel() 
+        {
+            HorizontalTextAlignment = TextAlignment.Center;
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += T_Tapped;
+            GestureRecognizers.Add(tap);
+            
+        }
 
-    /// <summary>
-    /// HLink must hold an absolute URI; if it is null or malformed, the Uri constructor throws
-    /// here. The returned task is not awaited.
-    /// </summary>
-    private void T_Tapped(object? sender, TappedEventArgs e)
-    {
-        Launcher.OpenAsync(new Uri(HLink!));
+        private async void T_Tapped(object sender, TappedEventArgs e)
+        {
+            try
+            {
+                // Errors from opening the browser are swallowed so a bad link does nothing.
+                await Launcher.Default.OpenAsync(hl);
+            }
+            catch { }
+        }
     }
 }
