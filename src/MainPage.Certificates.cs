@@ -58,7 +58,7 @@ public partial class MainPage : ContentPage
         str = (str == "") ? " " : str;
 
         WriteSimpleCommand("usbwifi --eapmethod \"" + str + "\"");
-        Task.Run(() => ReadOutOk("EAP method set succesfull!", "EAP method set error!", eapMethodtLoader));
+        Task.Run(() => ReadOutOk("EAP method set succesfull!", "EAP method set error!", eapMethodLoader));
     }
 
     void caCertSetBtn_Clicked(object sender, EventArgs e)
@@ -85,7 +85,7 @@ public partial class MainPage : ContentPage
         str = (str == "") ? " " : str;
 
         WriteSimpleCommand("usbwifi --clientcert1 \"" + str + "\"");
-        Task.Run(() => ReadOutOk("Client certificate set succesfull!", "Client certificate set error!", clientCertSetSetLoader));
+        Task.Run(() => ReadOutOk("Client certificate set succesfull!", "Client certificate set error!", clientCertSetLoader));
     }
 
     void clientCert2SetBtn_Clicked(object sender, EventArgs e)
@@ -94,7 +94,7 @@ public partial class MainPage : ContentPage
         str = (str == "") ? " " : str;
 
         WriteSimpleCommand("usbwifi --clientcert2 \"" + str + "\"");
-        Task.Run(() => ReadOutOk("Client certificate 2 set succesfull!", "Client certificate 2 set error!", clientCert2SetSetLoader));
+        Task.Run(() => ReadOutOk("Client certificate 2 set succesfull!", "Client certificate 2 set error!", clientCert2SetLoader));
     }
 
     void privateKeySetBtn_Clicked(object sender, EventArgs e)
@@ -103,7 +103,7 @@ public partial class MainPage : ContentPage
         str = (str == "") ? " " : str;
 
         WriteSimpleCommand("usbwifi --eapprivatekey \"" + str + "\"");
-        Task.Run(() => ReadOutOk("Private key set succesfull!", "Private key set error!", privateKeySetSetLoader));
+        Task.Run(() => ReadOutOk("Private key set succesfull!", "Private key set error!", privateKeySetLoader));
     }
 
     void privateKeyPassSetBtn_Clicked(object sender, EventArgs e)
@@ -151,13 +151,13 @@ public partial class MainPage : ContentPage
         // With no stick present, return before the spinner starts, so there is nothing to reset.
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         // Without a command path there is no reply file to derive. The spinner and the Wi-Fi
         // controls started above must be restored before returning.
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -191,10 +191,10 @@ public partial class MainPage : ContentPage
 
                     for (int l = 1; l < rlines.Length; l++)
                     {
-                        var linex = rlines[l].Split(',');
-                        if (linex.Length > 1)
+                        var fields = rlines[l].Split(',');
+                        if (fields.Length > 1)
                         {
-                            scannedUsbCerts.Add(new Certs { Name = linex[0], Size = linex[1], CertIndex = c });
+                            scannedUsbCerts.Add(new Certs { Name = fields[0], Size = fields[1], CertIndex = c });
                             c++;
                         }
                     }
@@ -224,7 +224,7 @@ public partial class MainPage : ContentPage
 
         // Reached on success, on a non-OK reply and on timeout alike, so the controls are always
         // re-enabled.
-        MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { scanUploadCertLoader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void uploadCertificateBtn_Clicked(object sender, EventArgs e)
@@ -255,11 +255,11 @@ public partial class MainPage : ContentPage
     {
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -283,10 +283,10 @@ public partial class MainPage : ContentPage
 
                     for (int l = 1; l < rlines.Length; l++)
                     {
-                        var linex = rlines[l].Split(',');
-                        if (linex.Length > 1)
+                        var fields = rlines[l].Split(',');
+                        if (fields.Length > 1)
                         {
-                            uploadedUsbCerts.Add(new Certs { Name = linex[0], Size = linex[1], CertIndex = c });
+                            uploadedUsbCerts.Add(new Certs { Name = fields[0], Size = fields[1], CertIndex = c });
                             c++;
                         }
                     }
@@ -319,7 +319,7 @@ public partial class MainPage : ContentPage
             break;
         }
 
-        MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { listDelCertLoader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void delCertBtn_Clicked(object sender, EventArgs e)
@@ -349,11 +349,11 @@ public partial class MainPage : ContentPage
     {
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -377,10 +377,10 @@ public partial class MainPage : ContentPage
 
                     for (int l = 1; l < rlines.Length; l++)
                     {
-                        var linex = rlines[l].Split(',');
-                        if (linex.Length > 1)
+                        var fields = rlines[l].Split(',');
+                        if (fields.Length > 1)
                         {
-                            uploadedUsbCerts2.Add(new Certs { Name = linex[0], Size = linex[1], CertIndex = c });
+                            uploadedUsbCerts2.Add(new Certs { Name = fields[0], Size = fields[1], CertIndex = c });
                             c++;
                         }
                     }
@@ -413,7 +413,7 @@ public partial class MainPage : ContentPage
             break;
         }
 
-        MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { listStoredCerts2Loader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void selectClientCertificateBtn_Clicked(object sender, EventArgs e)
@@ -427,14 +427,14 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --select-certCC {gridScanCerts2.SelectedRowIndex}");
-        Task.Run(() => ReadOutOk("Client certificate set succesfull!", "Client certificate set error!", selectCleatClientCertificateLoader));
+        Task.Run(() => ReadOutOk("Client certificate set succesfull!", "Client certificate set error!", selectClearClientCertificateLoader));
     }
 
     void clearClientCertificateBtn_Clicked(object sender, EventArgs e)
     {
         // Clear commands take no argument and need no selection.
         WriteSimpleCommand($"usbwifi --clear-certCC");
-        Task.Run(() => ReadOutOk("Client certificate clear succesfull!", "Client certificate clear error!", selectCleatClientCertificateLoader));
+        Task.Run(() => ReadOutOk("Client certificate clear succesfull!", "Client certificate clear error!", selectClearClientCertificateLoader));
     }
 
     void selectPrivatekeyBtn_Clicked(object sender, EventArgs e)
@@ -484,7 +484,7 @@ public partial class MainPage : ContentPage
     void eapRadio1_OnSelect(object sender, string e)
     {
         // Only stores the choice; no command is sent here.
-        eapMethosStr = e;
+        eapMethodStr = e;
     }
 
     void viewCurrentWPABtn_Clicked(object sender, EventArgs e)
@@ -501,11 +501,11 @@ public partial class MainPage : ContentPage
     {
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -539,7 +539,7 @@ public partial class MainPage : ContentPage
             break;
         }
 
-        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void viewBackupWPABtn_Clicked(object sender, EventArgs e)
@@ -556,11 +556,11 @@ public partial class MainPage : ContentPage
     {
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -593,7 +593,7 @@ public partial class MainPage : ContentPage
             break;
         }
 
-        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { wpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void copytoBackupBtn_Clicked(object sender, EventArgs e)
@@ -646,11 +646,11 @@ public partial class MainPage : ContentPage
     {
         if (usb == false) return;
 
-        MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = true; InProcessWifi(false); });
+        MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = true; SetCommandControlsEnabled(false); });
 
         if (path == null)
         {
-            MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = false; InProcessWifi(true); });
+            MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
             return;
         }
 
@@ -674,12 +674,12 @@ public partial class MainPage : ContentPage
 
                     for (int l = 1; l < rlines.Length; l++)
                     {
-                        var linex = rlines[l].Split(',');
+                        var fields = rlines[l].Split(',');
                         // Lines with fewer than two fields are skipped without taking an index,
                         // which keeps the numbering the same as in the certificate lists.
-                        if (linex.Length < 2) continue;
+                        if (fields.Length < 2) continue;
 
-                        scannedUsbWPA.Add(new Certs { Name = linex[0], Size = linex[1], CertIndex = c });
+                        scannedUsbWPA.Add(new Certs { Name = fields[0], Size = fields[1], CertIndex = c });
                         c++;
                     }
 
@@ -702,7 +702,7 @@ public partial class MainPage : ContentPage
             break;
         }
 
-        MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = false; InProcessWifi(true); });
+        MainThread.BeginInvokeOnMainThread(() => { scanUploadWpaLoader.IsRunning = false; SetCommandControlsEnabled(true); });
     }
 
     void uploadWPAFileBtn_Clicked(object sender, EventArgs e)
@@ -768,10 +768,10 @@ public partial class MainPage : ContentPage
 
         Task.Run(() =>
         {
-            MainThread.BeginInvokeOnMainThread(() => { changeRebootLoader.IsRunning = true; InProcessWifi(false); });
+            MainThread.BeginInvokeOnMainThread(() => { changeRebootLoader.IsRunning = true; SetCommandControlsEnabled(false); });
             // This is a fixed delay, not a wait for the stick; nothing is read from OUT.txt.
             System.Threading.Thread.Sleep(8000);
-            MainThread.BeginInvokeOnMainThread(() => { changeRebootLoader.IsRunning = false; InProcessWifi(true); DisplayAlert("Info", "Rebooting process set!", "OK"); });
+            MainThread.BeginInvokeOnMainThread(() => { changeRebootLoader.IsRunning = false; SetCommandControlsEnabled(true); DisplayAlert("Info", "Rebooting process set!", "OK"); });
         });
     }
 

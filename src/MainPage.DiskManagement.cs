@@ -81,7 +81,7 @@ public partial class MainPage : ContentPage
         //Read stucks becase USB disconnects
         Task.Run(() =>
         {
-            ReadOutOk("Factory default set succesfull!", "Factory default set error!", factoryDefaulLoader);
+            ReadOutOk("Factory default set succesfull!", "Factory default set error!", factoryDefaultLoader);
 
         });
     }
@@ -102,7 +102,7 @@ public partial class MainPage : ContentPage
             MainThread.BeginInvokeOnMainThread(() =>
             {
                 rebootNowLoader.IsRunning = true;
-                InProcessWifi(false);
+                SetCommandControlsEnabled(false);
             });
 
             //wait for safe reading
@@ -111,7 +111,7 @@ public partial class MainPage : ContentPage
             MainThread.BeginInvokeOnMainThread(() =>
             {
                 rebootNowLoader.IsRunning = false;
-                InProcessWifi(true);
+                SetCommandControlsEnabled(true);
 
                 DisplayAlert("Info", "Rebooting process set!", "OK");
 

@@ -33,10 +33,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --sharetotaltimeout {timeout}");
-        optiondData.ComputerScanTimeoutTxt = timeout;
+        optionsData.ComputerScanTimeout = timeout;
         Task.Run(new Action(() =>
         {
-            ReadOutOk("Computer Scan Timeout Set Succesfull!", "Computer Scan Timeout Set Error!", ComputerScanTimeoutNameLoader);
+            ReadOutOk("Computer Scan Timeout Set Succesfull!", "Computer Scan Timeout Set Error!", ComputerScanTimeoutLoader);
         }));
     }
 
@@ -45,7 +45,7 @@ public partial class MainPage : ContentPage
     #region Computer Scan Period
     private void ComputerScanPeriodBtn_Clicked(object sender, EventArgs e)
     {
-        string computerScanPeriodStr = ComputerScanPeriodBtnTxt.Text;
+        string computerScanPeriodStr = ComputerScanPeriodTxt.Text;
 
         bool isInt = int.TryParse(computerScanPeriodStr, out int period);
         if (computerScanPeriodStr == null || computerScanPeriodStr == string.Empty)
@@ -67,10 +67,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --shareperiod {period}");
-        optiondData.ComputerScanPeriod = period;
+        optionsData.ComputerScanPeriod = period;
         Task.Run(new Action(() =>
         {
-            ReadOutOk("Computer Scan Period Set Succesfull!", "Computer Scan Period Set Error!", ComputerScanPeriodNameLoader);
+            ReadOutOk("Computer Scan Period Set Succesfull!", "Computer Scan Period Set Error!", ComputerScanPeriodLoader);
         }));
     }
 
@@ -99,10 +99,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --listtimeout {timeout}");
-        optiondData.ComputerCheckTimeout = timeout;
+        optionsData.ComputerCheckTimeout = timeout;
         Task.Run(new Action(() =>
         {
-            ReadOutOk("Folder Scan TimeOut Set Succesfull!", "Folder Scan TimeOut Set Error!", FolderScanTimeOutNameLoader);
+            ReadOutOk("Folder Scan TimeOut Set Succesfull!", "Folder Scan TimeOut Set Error!", FolderScanTimeOutLoader);
         }));
     }
 
@@ -187,7 +187,7 @@ public partial class MainPage : ContentPage
             MainThread.BeginInvokeOnMainThread(() =>
             {
                 aIndicator.IsRunning = true;
-                InProcessWifi(false);
+                SetCommandControlsEnabled(false);
             });
             // Without a command path there is no reply file to watch. The indicator is reset right
             // away so the page does not stay stuck in the busy state.
@@ -196,7 +196,7 @@ public partial class MainPage : ContentPage
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 });
                 return;
             }
@@ -254,12 +254,12 @@ public partial class MainPage : ContentPage
                     WriteErrorLog(e.Message);
                 }
             }
-            // Always turns off the indicator and re-enables the Wi-Fi controls. This happens on
+            // Always turns off the indicator and re-enables the command controls. This happens on
             // success, on error and when all attempts time out without any reply.
             MainThread.BeginInvokeOnMainThread(() =>
             {
                 aIndicator.IsRunning = false;
-                InProcessWifi(true);
+                SetCommandControlsEnabled(true);
             });
         }
     }
@@ -286,23 +286,23 @@ public partial class MainPage : ContentPage
             return;
         }
         // Index 0 maps to TW1, 1 to TW2 and 2 to TW3; any other index keeps the default TW4.
-        int transferWayIndex = transferModeA1Picker.SelectedIndex + 1;
+        int twoWayOptionIndex = transferModeA1Picker.SelectedIndex + 1;
 
-        string transferWay = "TW4";
-        switch (transferWayIndex)
+        string twoWayOption = "TW4";
+        switch (twoWayOptionIndex)
         {
             case 1:
-                transferWay = "TW1";
+                twoWayOption = "TW1";
                 break;
             case 2:
-                transferWay = "TW2";
+                twoWayOption = "TW2";
                 break;
             case 3:
-                transferWay = "TW3";
+                twoWayOption = "TW3";
                 break;
         }
 
-        WriteSimpleCommand("usbwifi --set2wayoption " + transferWay);
+        WriteSimpleCommand("usbwifi --set2wayoption " + twoWayOption);
         Task.Run(new Action(() =>
         {
             ReadOutOk("Two-way Options set succesfull!", "Two-way Options set error!", transferModeA1Loader);
@@ -328,15 +328,15 @@ public partial class MainPage : ContentPage
 
     #endregion Transfer Mode A3 Settings
 
-    #region DhareDialog
+    #region ShareDialog
 
     private void ImageButton_Clicked(object sender, EventArgs e)
     {
-        folderStatusDhareDialog.TranslateTo(-500, 0, 250, Easing.SinInOut);
+        folderStatusShareDialog.TranslateTo(-500, 0, 250, Easing.SinInOut);
         folderStatusShareMessage.Text = "";
     }
 
-    #endregion DhareDialog
+    #endregion ShareDialog
 
     #region Drive Options
 
@@ -345,7 +345,7 @@ public partial class MainPage : ContentPage
         driveOnOffBtn.IsVisible = !e.Value;
         // When auto-detect is on, the manual drive button is hidden, and when it is off, the
         // button is shown.
-        optiondData.autoDetectDrive = e.Value;
+        optionsData.autoDetectDrive = e.Value;
     }
 
     private async void driveOnOffBtn_Clicked(object sender, EventArgs e)
@@ -354,12 +354,12 @@ public partial class MainPage : ContentPage
         {
 
             string[] drives = GetAllDrives().Select(sr => sr.Name).ToArray();
-            string sonuc = await DisplayActionSheet("Select Drive", "Cancel", null, drives);
+            string selectedDrive = await DisplayActionSheet("Select Drive", "Cancel", null, drives);
             // A dismissed sheet can return null or "Cancel"; in both cases the stored drive path
             // is left unchanged.
-            if (!string.IsNullOrEmpty(sonuc) && sonuc != "Cancel")
+            if (!string.IsNullOrEmpty(selectedDrive) && selectedDrive != "Cancel")
             {
-                optiondData.drivePath = sonuc;
+                optionsData.drivePath = selectedDrive;
             }
         }
         catch
@@ -375,7 +375,7 @@ public partial class MainPage : ContentPage
         string detachTimeStr = detachTimeTxt.Text;
         bool isInt = int.TryParse(detachTimeStr, out int detachTime);
         // When the box is empty, a quoted single space is sent as the value. TryParse has already
-        // set detachTime to 0 at this point, so 0 is what gets stored in optiondData.
+        // set detachTime to 0 at this point, so 0 is what gets stored in optionsData.
         if (detachTimeStr == null || detachTimeStr == string.Empty)
         {
             WriteSimpleCommand("usbwifi --hardtime \" \"");
@@ -393,7 +393,7 @@ public partial class MainPage : ContentPage
         // This is reached for both empty input and a valid integer, and never for non-numeric
         // text. The same pattern is used for quiet time, reserve space, max depth, max files, max
         // file size, wake-up delay, transfer timer and pings sent.
-        optiondData.detachTime = detachTime;
+        optionsData.detachTime = detachTime;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Detach time set succesfull!", "Detach time set error!", detachTimeLoader);
@@ -406,7 +406,7 @@ public partial class MainPage : ContentPage
 
     private void QuietTimeBtn_Clicked(object sender, EventArgs e)
     {
-        string quietTimeStr = QuietTimeBtnTxt.Text;
+        string quietTimeStr = QuietTimeTxt.Text;
         bool isInt = int.TryParse(quietTimeStr, out int quietTime);
         if (quietTimeStr == null || quietTimeStr == string.Empty)
         {
@@ -422,7 +422,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --quiettime {quietTime}");
 
         }
-        optiondData.QuietTime = quietTime;
+        optionsData.QuietTime = quietTime;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Quiet time set succesfull!", "Quiet time set error!", QuietTimeBtnLoader);
@@ -482,7 +482,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --reserve {reserveDiskSpace}");
 
         }
-        optiondData.ReserveDiskSpace = reserveDiskSpace;
+        optionsData.ReserveDiskSpace = reserveDiskSpace;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Reserve Disk Space set succesfull!", "Reserve Disk Space set error!", ReserveDiskSpaceLoader);
@@ -511,7 +511,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --maxdepth {maxScanDepth}");
 
         }
-        optiondData.MaxScanDepth = maxScanDepth;
+        optionsData.MaxScanDepth = maxScanDepth;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Maximum Directory Depth set succesfull!", "Maximum Directory Depth set error!", MaxScanDepthLoader);
@@ -540,7 +540,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --maxfilesallowed {maxFilesAllowed}");
 
         }
-        optiondData.MaxFilesAllowed = maxFilesAllowed;
+        optionsData.MaxFilesAllowed = maxFilesAllowed;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Maximum Files Scanned set succesfull!", "Maximum Files Scanned set error!", MaxFilesAllowedLoader);
@@ -567,7 +567,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --maxfilesize {maxFileSize}");
 
         }
-        optiondData.MaxFileSize = maxFileSize;
+        optionsData.MaxFileSize = maxFileSize;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Maximum File Size set succesfull!", "Maximum File Size set error!", MaxFileSizeLoader);
@@ -586,20 +586,20 @@ public partial class MainPage : ContentPage
         }
         // Index 0 maps to R2 and 1 maps to R1. Any other index also gives R2, because that is the
         // starting value.
-        int transferWayIndex = DisconnectMethodPicker.SelectedIndex + 1;
+        int disconnectMethodIndex = DisconnectMethodPicker.SelectedIndex + 1;
 
-        string transferWay = "R2";
-        switch (transferWayIndex)
+        string disconnectMethod = "R2";
+        switch (disconnectMethodIndex)
         {
             case 1:
-                transferWay = "R2";
+                disconnectMethod = "R2";
                 break;
             case 2:
-                transferWay = "R1";
+                disconnectMethod = "R1";
                 break;
         }
 
-        WriteSimpleCommand("usbwifi --detach " + transferWay);
+        WriteSimpleCommand("usbwifi --detach " + disconnectMethod);
         Task.Run(new Action(() =>
         {
             ReadOutOk("Set Disconnect Method set succesfull!", "Set Disconnect Method set error!", SetDisconnectMethodLoader);
@@ -628,7 +628,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --wakeuptime {wakeupDelay}");
 
         }
-        optiondData.WakeupDelay = wakeupDelay;
+        optionsData.WakeupDelay = wakeupDelay;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Wakeup Delay set succesfull!", "Wakeup Delay set error!", WakeupDelayLoader);
@@ -711,14 +711,14 @@ public partial class MainPage : ContentPage
             MainThread.BeginInvokeOnMainThread(new Action(() =>
             {
                 aIndicator.IsRunning = true;
-                InProcessWifi(false);
+                SetCommandControlsEnabled(false);
             }));
             if (path is null)
             {
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }));
                 return;
             }
@@ -743,7 +743,7 @@ public partial class MainPage : ContentPage
                     {
                         // Slides the dialog in to x = 0. ImageButton_Clicked slides it back out to
                         // -500 and clears the text.
-                        folderStatusDhareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
+                        folderStatusShareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
                         folderStatusShareMessage.Text = fileContent;
                     }));
                     break;
@@ -757,7 +757,7 @@ public partial class MainPage : ContentPage
             MainThread.BeginInvokeOnMainThread(new Action(() =>
             {
                 aIndicator.IsRunning = false;
-                InProcessWifi(true);
+                SetCommandControlsEnabled(true);
             }));
         }
     }
@@ -780,22 +780,22 @@ public partial class MainPage : ContentPage
         }));
     }
 
-    private void SetCustonDNSBtn_Clicked(object sender, EventArgs e)
+    private void SetCustomDNSBtn_Clicked(object sender, EventArgs e)
     {
         var dns = "";
         // An empty entry sends "" as the DNS value.
-        if (SetCustonDNSTxt.Text == "" || SetCustonDNSTxt.Text == null)
+        if (SetCustomDNSTxt.Text == "" || SetCustomDNSTxt.Text == null)
         {
             WriteSimpleCommand("usbwifi --dns \"" + dns + "\"");
             Task.Run(new Action(() =>
             {
                 ReadOutOk("Custon DNS set succesfull!",
                      "Custon DNS set error!",
-                     SetCustonDNSLoader);
+                     SetCustomDNSLoader);
             }));
             return;
         }
-        dns = SetCustonDNSTxt.Text.Trim();
+        dns = SetCustomDNSTxt.Text.Trim();
         // Several DNS addresses are separated by single spaces. Two spaces in a row produce an
         // empty item, which fails the pattern and rejects the whole entry.
         foreach (var newIp in dns.Split(' '))
@@ -812,7 +812,7 @@ public partial class MainPage : ContentPage
         {
             ReadOutOk("Custon DNS set succesfull!",
                  "Custon DNS set error!",
-                 SetCustonDNSLoader);
+                 SetCustomDNSLoader);
         }));
     }
 
@@ -838,7 +838,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --lighttime {transferTimer}");
 
         }
-        optiondData.TransferTimer = transferTimer;
+        optionsData.TransferTimer = transferTimer;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Transfer Timer set succesfull!", "Transfer Timer set error!", SetTransferTimerLoader);
@@ -873,7 +873,7 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --arpingtimeout {pingTimeout}");
-        optiondData.PingTimeout = pingTimeout;
+        optionsData.PingTimeout = pingTimeout;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Ping Timeout set succesfull!", "Ping Timeout set error!", PingTimeoutLoader);
@@ -918,7 +918,7 @@ public partial class MainPage : ContentPage
             WriteSimpleCommand($"usbwifi --arpingretry {pingsSent}");
 
         }
-        optiondData.PingsSent = pingsSent;
+        optionsData.PingsSent = pingsSent;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Pings Sent set succesfull!", "Pings Sent set error!", PingsSentLoader);
@@ -948,7 +948,7 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --arpingpercent {failurePercent}");
-        optiondData.FailurePercent = failurePercent;
+        optionsData.FailurePercent = failurePercent;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Failure Percent set succesfull!", "Failure Percent set error!", FailurePercentLoader);
@@ -977,7 +977,7 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand($"usbwifi --arpingsleep {pingSleep}");
-        optiondData.PingSleep = pingSleep;
+        optionsData.PingSleep = pingSleep;
         Task.Run(new Action(() =>
         {
             ReadOutOk("Ping Sleep set succesfull!", "Ping Sleep set error!", PingSleepLoader);

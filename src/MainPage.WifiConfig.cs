@@ -39,7 +39,7 @@ public partial class MainPage : ContentPage
                 action: () =>
                 {
                     aIndicator.IsRunning = true;
-                    InProcessWifi(false);
+                    SetCommandControlsEnabled(false);
                 }
             );
 
@@ -52,7 +52,7 @@ public partial class MainPage : ContentPage
                     action: () =>
                     {
                         aIndicator.IsRunning = false;
-                        InProcessWifi(true);
+                        SetCommandControlsEnabled(true);
                     }
                 );
                 return;
@@ -134,7 +134,7 @@ public partial class MainPage : ContentPage
                     // Runs after success, error or timeout, so the controls are always unlocked
                     // again once the wait is over.
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }
             );
         }
@@ -148,7 +148,7 @@ public partial class MainPage : ContentPage
     /// main thread. A control added to the page has to be listed here too, or it stays usable while
     /// a command is pending.
     /// </summary>
-    private void InProcessWifi(bool active)
+    private void SetCommandControlsEnabled(bool active)
     {
         wifiScanBtn.IsEnabled = active;
         wifiPassBtn.IsEnabled = active;
@@ -175,9 +175,9 @@ public partial class MainPage : ContentPage
         ComputerCheckTimeoutBtn.IsEnabled = active;
         ComputerCheckRetryBtn.IsEnabled = active;
         ComputerScanTimeoutBtn.IsEnabled = active;
-        ComputerScanTimeoutNameLoader.IsEnabled = active;
+        ComputerScanTimeoutLoader.IsEnabled = active;
         ComputerScanPeriodBtn.IsEnabled = active;
-        ComputerScanPeriodNameLoader.IsEnabled = active;
+        ComputerScanPeriodLoader.IsEnabled = active;
         FolderScanTimeOutBtn.IsEnabled = active;
 
         detachTimeBtn.IsEnabled = active;
@@ -230,8 +230,8 @@ public partial class MainPage : ContentPage
         IpConfigInfoLoader.IsEnabled = active;
         IpRouteInfoBtn.IsEnabled = active;
         IpRouteInfoLoader.IsEnabled = active;
-        SetCustonDNSBtn.IsEnabled = active;
-        SetCustonDNSLoader.IsEnabled = active;
+        SetCustomDNSBtn.IsEnabled = active;
+        SetCustomDNSLoader.IsEnabled = active;
 
         hiddenNameBtn.IsEnabled = active;
         hiddenNameCheckBox.IsEnabled = active;
@@ -392,7 +392,7 @@ public partial class MainPage : ContentPage
     /// </summary>
     private void SaveSettings(OptionsData optionsData)
     {
-        FileStream steam = null;
+        FileStream stream = null;
         BinaryWriter writer = null;
 
         try
@@ -409,12 +409,12 @@ public partial class MainPage : ContentPage
 
 
             // File.Create truncates the file, so each save replaces the whole file.
-            steam = File.Create(optionsPath);
-            writer = new BinaryWriter(steam);
-            writer.Write(optiondData.autoDetectDrive);
+            stream = File.Create(optionsPath);
+            writer = new BinaryWriter(stream);
+            writer.Write(optionsData.autoDetectDrive);
             // BinaryWriter.Write(string) throws on null, which ends up in the error alert and
             // leaves the file with only the bool written.
-            writer.Write(optiondData.drivePath);
+            writer.Write(optionsData.drivePath);
         }
         catch (Exception ex)
         {
@@ -422,8 +422,8 @@ public partial class MainPage : ContentPage
         }
         finally
         {
-            steam?.Close();
-            steam?.Dispose();
+            stream?.Close();
+            stream?.Dispose();
             writer?.Close();
             writer?.Dispose();
         }
@@ -435,7 +435,7 @@ public partial class MainPage : ContentPage
     /// </summary>
     private void LoadSettings()
     {
-        FileStream steam = null;
+        FileStream stream = null;
         BinaryReader reader = null;
 
         try
@@ -448,13 +448,13 @@ public partial class MainPage : ContentPage
                 return;
             }
 
-            steam = File.OpenRead(optionsPath);
-            reader = new BinaryReader(steam);
-            optiondData.autoDetectDrive = reader.ReadBoolean();
-            optiondData.drivePath = reader.ReadString();
+            stream = File.OpenRead(optionsPath);
+            reader = new BinaryReader(stream);
+            optionsData.autoDetectDrive = reader.ReadBoolean();
+            optionsData.drivePath = reader.ReadString();
 
             // The toggle is only updated after both fields have been read.
-            driveOnOffOption.IsToggled = optiondData.autoDetectDrive;
+            driveOnOffOption.IsToggled = optionsData.autoDetectDrive;
         }
         catch (Exception ex)
         {
@@ -462,8 +462,8 @@ public partial class MainPage : ContentPage
         }
         finally
         {
-            steam?.Close();
-            steam?.Dispose();
+            stream?.Close();
+            stream?.Dispose();
             reader?.Close();
             reader?.Dispose();
         }
@@ -479,9 +479,9 @@ public partial class MainPage : ContentPage
         try
         {
             var dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "usbwifi");
-            var optionsPath = Path.Combine(dataPath, "usbwifilog.txt");
+            var logPath = Path.Combine(dataPath, "usbwifilog.txt");
 
-            File.WriteAllText(optionsPath, message);
+            File.WriteAllText(logPath, message);
         }
         catch
         {
@@ -497,7 +497,7 @@ public partial class MainPage : ContentPage
         Task.Run(
             action: () =>
             {
-                ReadOutOk("Hidden name set succesfull!", "Hidden name  set error!",hiddenNamLoader);
+                ReadOutOk("Hidden name set succesfull!", "Hidden name  set error!",hiddenNameLoader);
             }
         );
     }
@@ -546,7 +546,7 @@ public partial class MainPage : ContentPage
 
     private void eapBtn_Clicked(object sender, EventArgs e)
     {
-        WriteSimpleCommand($"usbwifi --eapradio {eapMethosStr}");
+        WriteSimpleCommand($"usbwifi --eapradio {eapMethodStr}");
         Task.Run(
             action: () =>
             {

@@ -16,10 +16,10 @@ namespace usb2wifi
         List<Certs> scannedUsbWPA = new();
         List<Certs> uploadedUsbCerts = new();
         List<Certs> uploadedUsbCerts2 = new();
-        OptionsData optiondData = new OptionsData();
+        OptionsData optionsData = new OptionsData();
 
         string phase2 = "none";
-        string eapMethosStr = "TLS";
+        string eapMethodStr = "TLS";
         string ChangeIPAddressMode = "dynamic";
         string imageFlash = "H1";
         string ramUsb = "floppy";
@@ -70,7 +70,7 @@ namespace usb2wifi
         {
             //Write Settings
 
-            SaveSettings(optiondData);
+            SaveSettings(optionsData);
             
             return;
         }
@@ -155,7 +155,7 @@ namespace usb2wifi
         {
             try
             {
-                string d = Path.Combine(optiondData.drivePath, "USBWIFI");
+                string d = Path.Combine(optionsData.drivePath, "USBWIFI");
                 // In manual mode the adapter counts as present only when a USBWIFI folder exists
                 // under the chosen drive path. When it is absent, path keeps its old value and
                 // only the usb flag changes.
@@ -185,7 +185,7 @@ namespace usb2wifi
         {
             // The panel is kept at the page's full height. SizeChanged repeats this on every
             // resize.
-            hhh1.HeightRequest = Height;
+            sideMenu.HeightRequest = Height;
             usbThread.Start();
 
 
@@ -210,7 +210,7 @@ namespace usb2wifi
 
         private void ContentPage_SizeChanged(object sender, EventArgs e)
         {
-            hhh1.HeightRequest = Height;
+            sideMenu.HeightRequest = Height;
         }
 
         private void ContentPage_Unloaded(object sender, EventArgs e)
@@ -224,7 +224,7 @@ namespace usb2wifi
             {
                 Thread.Sleep(4000);
 
-                if (optiondData.autoDetectDrive)
+                if (optionsData.autoDetectDrive)
 					DetectUsb(GetAllDrives());
                 else
                     DetectUserDrive();
@@ -236,22 +236,22 @@ namespace usb2wifi
         {
             // The clicked button is checked first, then every other button is unchecked, leaving
             // exactly one checked.
-            gButtons[e.Inx].Check = true;
+            gButtons[e.Index].Check = true;
             for(int i = 0; i <  pages.Length; i++)
             {
                 pages[i].IsVisible = false;
             }
             for (int i = 0; i < gButtons.Count; i++)
             {
-                if (i != e.Inx)
+                if (i != e.Index)
                 {
                     gButtons[i].Check = false;
                 }
             }
             // There are 11 pages, so an index past the array only changes the button state.
-            if (e.Inx < 11)
+            if (e.Index < 11)
             {
-                pages[e.Inx].IsVisible = true;
+                pages[e.Index].IsVisible = true;
             }
         }
 
@@ -273,14 +273,14 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     wifiLoader.IsRunning = true;
-                    InProcessWifi(false);
+                    SetCommandControlsEnabled(false);
                 }));
                 if (path == null)
                 {
                     MainThread.BeginInvokeOnMainThread(new Action(() =>
                     {
                         wifiLoader.IsRunning = false;
-                        InProcessWifi(true);
+                        SetCommandControlsEnabled(true);
                     }));
                     return;
                 }
@@ -370,7 +370,7 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     wifiLoader.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }));
             }
         }
@@ -468,7 +468,7 @@ namespace usb2wifi
         private void wifiSetupTab_TabChanged(object sender, TabEventArgs e)
         {
             wifiSetupTabView.IsVisible = false;
-            manualConfiTabView.IsVisible = false;
+            manualConfigTabView.IsVisible = false;
             wpaEnterpriseTabView.IsVisible = false;
             certificateUploadTabView.IsVisible = false;
             wifiFileOptionsTabView.IsVisible = false;
@@ -478,7 +478,7 @@ namespace usb2wifi
                     wifiSetupTabView.IsVisible = true;
                     break;
                 case 1:
-                    manualConfiTabView.IsVisible = true;
+                    manualConfigTabView.IsVisible = true;
                     break;
                 case 2:
                     wpaEnterpriseTabView.IsVisible = true;
@@ -538,14 +538,14 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = true;
-                    InProcessWifi(false);
+                    SetCommandControlsEnabled(false);
                 }));
                 if (path == null)
                 {
                     MainThread.BeginInvokeOnMainThread(new Action(() =>
                     {
                         aIndicator.IsRunning = false;
-                        InProcessWifi(true);
+                        SetCommandControlsEnabled(true);
                     }));
                     return;
                 }
@@ -609,7 +609,7 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }));
             }
         }
@@ -626,14 +626,14 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = true;
-                    InProcessWifi(false);
+                    SetCommandControlsEnabled(false);
                 }));
                 if (path == null)
                 {
                     MainThread.BeginInvokeOnMainThread(new Action(() =>
                     {
                         aIndicator.IsRunning = false;
-                        InProcessWifi(true);
+                        SetCommandControlsEnabled(true);
                     }));
                     return;
                 }
@@ -661,7 +661,7 @@ namespace usb2wifi
                         MainThread.BeginInvokeOnMainThread(new Action(() =>
                         {
                             // This slides the share-status dialog into view in 250 ms.
-                            folderStatusDhareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
+                            folderStatusShareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
                             folderStatusShareMessage.Text = fileContent;
                         }));
                         break;
@@ -675,7 +675,7 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }));
             }
         }
@@ -687,14 +687,14 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = true;
-                    InProcessWifi(false);
+                    SetCommandControlsEnabled(false);
                 }));
                 if (path == null)
                 {
                     MainThread.BeginInvokeOnMainThread(new Action(() =>
                     {
                         aIndicator.IsRunning = false;
-                        InProcessWifi(true);
+                        SetCommandControlsEnabled(true);
                     }));
                     return;
                 }
@@ -765,7 +765,7 @@ namespace usb2wifi
                 MainThread.BeginInvokeOnMainThread(new Action(() =>
                 {
                     aIndicator.IsRunning = false;
-                    InProcessWifi(true);
+                    SetCommandControlsEnabled(true);
                 }));
             }
         }
@@ -824,7 +824,7 @@ namespace usb2wifi
         {
             folderSetupTabPage.IsVisible = false;
             folderSetupManualTabPage.IsVisible = false;
-            folderSetupShareTimoutTabPage.IsVisible = false;
+            folderSetupShareTimeoutTabPage.IsVisible = false;
             switch (e.SelectedIndex)
             {
                 case 0:
@@ -834,7 +834,7 @@ namespace usb2wifi
                     folderSetupManualTabPage.IsVisible = true;
                     break;
                 case 2:
-                    folderSetupShareTimoutTabPage.IsVisible = true;
+                    folderSetupShareTimeoutTabPage.IsVisible = true;
                     break;
                 default:
                     return;
@@ -884,7 +884,7 @@ namespace usb2wifi
 
 		private void domainNameBtn_Clicked(object sender, EventArgs e)
 		{
-            WriteSimpleCommand("usbwifi --maccount \"" + domaindNameTxt.Text + "\"");
+            WriteSimpleCommand("usbwifi --maccount \"" + domainNameTxt.Text + "\"");
 
             Task.Run(() =>
             {
@@ -958,7 +958,7 @@ namespace usb2wifi
         {
             string nr = ComputerCheckTimeoutTxt.Text;
 
-            // The value must be an integer of at least 100. It is kept in optiondData so it is
+            // The value must be an integer of at least 100. It is kept in optionsData so it is
             // saved when the window closes.
             bool isNumber = int.TryParse(nr, out int intNr);
             if (nr == null || nr == string.Empty)
@@ -980,7 +980,7 @@ namespace usb2wifi
 
             WriteSimpleCommand($"usbwifi --sharetimeout {intNr}");
 
-            optiondData.ComputerCheckTimeout = intNr;
+            optionsData.ComputerCheckTimeout = intNr;
 
             Task.Run(() =>
             {
@@ -1012,11 +1012,11 @@ namespace usb2wifi
 
 
             // This stores the value whatever the device later replies.
-            optiondData.ComputerCheckRetry = intNr;
+            optionsData.ComputerCheckRetry = intNr;
 
             Task.Run(() =>
             {
-                ReadOutOk("Computer Check Retry Set Succesfull!", "Computer Check Retry Set Error!", ComputerCheckRetryNameLoader);
+                ReadOutOk("Computer Check Retry Set Succesfull!", "Computer Check Retry Set Error!", ComputerCheckRetryLoader);
             });
         }
     }

@@ -10,7 +10,7 @@ public struct OptionsData
     public int detachTime;
     public int ComputerCheckTimeout;
     public int ComputerCheckRetry;
-    public int ComputerScanTimeoutTxt;
+    public int ComputerScanTimeout;
     public int ComputerScanPeriod;
     public int QuietTime;
     public int TransferTimer;
@@ -23,8 +23,8 @@ public struct OptionsData
     public int MaxFilesAllowed;
     public int MaxFileSize;
     public int WakeupDelay;
-    public bool bHideOnUSBWIFIFolderOnTheStickCheckBox;
-    public bool bHideOnSharedFolderCheckBox;
+    public bool HideOnUSBWIFIFolderOnTheStick;
+    public bool HideOnSharedFolder;
     public bool autoDetectDrive;
     public string drivePath;
 
@@ -36,7 +36,7 @@ public struct OptionsData
         detachTime = 500;
         ComputerCheckTimeout = 1000;
         ComputerCheckRetry = 4;
-        ComputerScanTimeoutTxt = 5000;
+        ComputerScanTimeout = 5000;
         ComputerScanPeriod = 500;
         QuietTime = 500;
         TransferTimer = 1500;
@@ -49,8 +49,8 @@ public struct OptionsData
         MaxFilesAllowed = 1000;
         MaxFileSize = 0;
         WakeupDelay = 10;
-        bHideOnUSBWIFIFolderOnTheStickCheckBox = true;
-        bHideOnSharedFolderCheckBox = true;
+        HideOnUSBWIFIFolderOnTheStick = true;
+        HideOnSharedFolder = true;
         autoDetectDrive = true;
         // "empty" is a literal placeholder, not null, so checks must compare against this text.
         drivePath = "empty";

@@ -23,8 +23,8 @@ public class NavigationTests(AppFixture app)
 
     [Theory]
     [InlineData("wifiSetupTab", "Setup|Manual Config|WPA/WPA2 Enterprise|Certificate Upload|Wifi File Options",
-        "wifiSetupTabView|manualConfiTabView|wpaEnterpriseTabView|certificateUploadTabView|wifiFileOptionsTabView")]
-    [InlineData("folderSetupTab", "Folder Setup|Manual Config|Share Timeouts", "folderSetupTabPage|folderSetupManualTabPage|folderSetupShareTimoutTabPage")]
+        "wifiSetupTabView|manualConfigTabView|wpaEnterpriseTabView|certificateUploadTabView|wifiFileOptionsTabView")]
+    [InlineData("folderSetupTab", "Folder Setup|Manual Config|Share Timeouts", "folderSetupTabPage|folderSetupManualTabPage|folderSetupShareTimeoutTabPage")]
     [InlineData("transferModeTab", "A1 - Two-way Copy)|A2 - Mirror Share (Default)|A3 - Mirror Machine|OFF - Disable Transfer",
         "transferModeA1TabPage|transferModeA2TabPage|transferModeA3TabPage|transferModeOFFTabPage")]
     public void Tabs_ShowTheirTabPageOnly(string tabs, string titles, string pages)

@@ -31,7 +31,7 @@ public class PagesTests(AppFixture app)
         app.Refuses(NotANumber, "type detachTimeTxt soon", "click detachTimeBtn");
         app.Sends("usbwifi --hardtime \" \"", "[Info] Detach time set succesfull!", "type detachTimeTxt", "click detachTimeBtn");
         app.Sends("usbwifi --hardtime 600", "[Info] Detach time set succesfull!", "type detachTimeTxt 600", "click detachTimeBtn");
-        app.Sends("usbwifi --quiettime 700", "[Info] Quiet time set succesfull!", "type QuietTimeBtnTxt 700", "click QuietTimeBtn");
+        app.Sends("usbwifi --quiettime 700", "[Info] Quiet time set succesfull!", "type QuietTimeTxt 700", "click QuietTimeBtn");
         app.Sends("usbwifi --hidelocal on", "[Info] Hide the USBWIFI folder on the stick set succesfull!",
             "check HideOnUSBWIFIFolderOnTheStickCheckBox on", "click HideOnUSBWIFIFolderOnTheStickBtn");
         app.Sends("usbwifi --hideremote off", "Hide USBWIFI Command Folder (on shared folder) set succesfull!",
@@ -72,8 +72,8 @@ public class PagesTests(AppFixture app)
         app.Sends("usbwifi --ip \"192.168.1.50\"", "[Info] Static IP Address set succesfull!", "type StaticIPTxt 192.168.1.50", "click StaticIPBtn");
         app.Refuses(AddressForm, "type GatewayIPTxt router", "click GatewayIPBtn");
         app.Sends("usbwifi --gateway \"192.168.1.1\"", "[Info] Gateway IP Address set succesfull!", "type GatewayIPTxt 192.168.1.1", "click GatewayIPBtn");
-        app.Refuses(AddressForm, "type SetCustonDNSTxt 1.1.1.1  8.8.8.8", "click SetCustonDNSBtn");
-        app.Sends("usbwifi --dns \"1.1.1.1 8.8.8.8\"", "[Info] Custon DNS set succesfull!", "type SetCustonDNSTxt 1.1.1.1 8.8.8.8", "click SetCustonDNSBtn");
+        app.Refuses(AddressForm, "type SetCustomDNSTxt 1.1.1.1  8.8.8.8", "click SetCustomDNSBtn");
+        app.Sends("usbwifi --dns \"1.1.1.1 8.8.8.8\"", "[Info] Custon DNS set succesfull!", "type SetCustomDNSTxt 1.1.1.1 8.8.8.8", "click SetCustomDNSBtn");
 
         app.Do("click IpConfigInfoBtn");
         app.WaitShow("folderStatusShareMessage", "mode: static\naddress: 192.168.1.50\ngateway: 192.168.1.1\ndns: 1.1.1.1 8.8.8.8");

@@ -27,10 +27,10 @@ public class SharedFolderTests(AppFixture app)
         app.Do("click folderTestBtn");
         app.WaitShow("folderStatusShareMessage", "\\\\pc1\\docs");
         Assert.Equal("usbwifi --test-share", app.Command);
-        Assert.Equal("folderStatusDhareDialog: shown", app.WaitShow("folderStatusDhareDialog", s => !s.Contains("moved"), 2));
+        Assert.Equal("folderStatusShareDialog: shown", app.WaitShow("folderStatusShareDialog", s => !s.Contains("moved"), 2));
 
         app.Do("click folderStatusCloseBtn");
-        app.WaitShow("folderStatusDhareDialog", "moved to x -500", 2);
+        app.WaitShow("folderStatusShareDialog", "moved to x -500", 2);
         Assert.EndsWith("\"\"", app.Show("folderStatusShareMessage"));
     }
 
@@ -44,7 +44,7 @@ public class SharedFolderTests(AppFixture app)
             ("folderNameTxt", "folderNameBtn", "sharename", "docs", "Folder name set"),
             ("userNameTxt", "userNameBtn", "username", "anna", "User name set"),
             ("passwordNameTxt", "passwordNameBtn", "sharepassword", "pass word", "Password set"),
-            ("domaindNameTxt", "domainNameBtn", "maccount", "anna@example.org", "Domain set"),
+            ("domainNameTxt", "domainNameBtn", "maccount", "anna@example.org", "Domain set"),
             ("ipOverrideTxt", "ipOverrideBtn", "shareip", "192.168.1.11", "IP address set"),
             ("SubFolderTxt", "SubFolderBtn", "subfolder", "backup/usb", "Sub Folder set"),
             ("WorkgrouporDomainTxt", "WorkgrouporDomainBtn", "workgroup", "HOME", "Workgroup or Domain set"),
@@ -76,9 +76,9 @@ public class SharedFolderTests(AppFixture app)
         app.Refuses("[Error] computer Scan timeout cannot be lower than 100!", "type ComputerScanTimeoutTxt 99", "click ComputerScanTimeoutBtn");
         app.Sends("usbwifi --sharetotaltimeout 5000", "[Info] Computer Scan Timeout Set Succesfull!", "type ComputerScanTimeoutTxt 5000", "click ComputerScanTimeoutBtn");
 
-        app.Refuses("[Error] Requires a number, not a string!", "type ComputerScanPeriodBtnTxt", "click ComputerScanPeriodBtn");
-        app.Refuses("[Error] computer Scan Period cannot be lower than 10!", "type ComputerScanPeriodBtnTxt 9", "click ComputerScanPeriodBtn");
-        app.Sends("usbwifi --shareperiod 10", "[Info] Computer Scan Period Set Succesfull!", "type ComputerScanPeriodBtnTxt 10", "click ComputerScanPeriodBtn");
+        app.Refuses("[Error] Requires a number, not a string!", "type ComputerScanPeriodTxt", "click ComputerScanPeriodBtn");
+        app.Refuses("[Error] computer Scan Period cannot be lower than 10!", "type ComputerScanPeriodTxt 9", "click ComputerScanPeriodBtn");
+        app.Sends("usbwifi --shareperiod 10", "[Info] Computer Scan Period Set Succesfull!", "type ComputerScanPeriodTxt 10", "click ComputerScanPeriodBtn");
 
         app.Refuses("[Error] Requires a number, not a string!", "type FolderScanTimeOutTxt 1.5", "click FolderScanTimeOutBtn");
         app.Refuses("[Error] folder scan timeout cannot be lower than 100!", "type FolderScanTimeOutTxt 50", "click FolderScanTimeOutBtn");

@@ -37,7 +37,7 @@ public partial class GButton : ContentView
 
     private void Tap_Tapped(object sender, Microsoft.Maui.Controls.TappedEventArgs e)
     {
-        // Inx carries the CallIndex value, letting one handler tell several buttons apart.
+        // Index carries the CallIndex value, letting one handler tell several buttons apart.
         OnClick?.Invoke(this,new GEventArgs(int.Parse(l1.ClassId)));
     }
 

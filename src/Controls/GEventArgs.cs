@@ -5,10 +5,10 @@ namespace usb2wifi.Controls;
 /// </summary>
 public class GEventArgs : EventArgs
 {
-    public int Inx { get; set; }
+    public int Index { get; set; }
 
-    public GEventArgs(int inx)
+    public GEventArgs(int index)
     {
-        Inx = inx;
+        Index = index;
     }
 }

@@ -18,7 +18,7 @@ public partial class GGrid : ContentView
     /// <summary>
     /// Caller ids in data-row order; index 0 belongs to the first row after the header.
     /// </summary>
-    public List<int> wifiId = new List<int>();
+    public List<int> rowIds = new List<int>();
 
     public GGrid()
 	{
@@ -49,7 +49,7 @@ public partial class GGrid : ContentView
     public void AddRow(int id, params string[] row)
     {
         grid1.RowDefinitions.Add(new RowDefinition(GridLength.Auto));
-        wifiId.Add(id);
+        rowIds.Add(id);
 
         for (int i = 0; i < row.Length; i++)
         {
@@ -70,13 +70,13 @@ public partial class GGrid : ContentView
             // cell is not an integer.
             if(i == 1 && starSpecificGrid)
             {
-                Rating ratin = new Rating();
-                ratin.Sig = int.Parse(row[i]);
-                ratin.BackgroundColor = Colors.LightGrey;
-                ratin.RowIndex = rows;
-                ratin.OnSelect += Label_OnSelect;
+                Rating rating = new Rating();
+                rating.Sig = int.Parse(row[i]);
+                rating.BackgroundColor = Colors.LightGrey;
+                rating.RowIndex = rows;
+                rating.OnSelect += Label_OnSelect;
 
-                grid1.Add(ratin, i, rows);
+                grid1.Add(rating, i, rows);
             }
             else
             {
@@ -90,8 +90,8 @@ public partial class GGrid : ContentView
     private void Label_OnSelect(object sender, GLabelEventArgs e)
     {
         // SelectedRowIndex holds the caller id, not a position. This assumes one header row was
-        // added first: grid row 1 maps to wifiId[0].
-        selectedRowIndex = wifiId[e.SelectedIndex-1];
+        // added first: grid row 1 maps to rowIds[0].
+        selectedRowIndex = rowIds[e.SelectedIndex-1];
 
         // Repaints every selectable cell so that only the clicked row stays highlighted.
         for (int i = 0; i < grid1.Children.Count; i++)
@@ -112,7 +112,7 @@ public partial class GGrid : ContentView
     {
         // This also removes the header labels, so call AddHeaders again before adding rows.
         grid1.Clear();
-        wifiId.Clear();
+        rowIds.Clear();
         this.selectedRowIndex = -1;
         rows = 0;
     }

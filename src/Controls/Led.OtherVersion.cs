@@ -11,9 +11,9 @@ public partial class Led : ContentView
 {
 	private bool on;
 	/// <summary>
-	/// The value is kept so Updating can repaint the same state later.
+	/// The value is kept so Refresh can repaint the same state later.
 	/// </summary>
-	public bool On { set { on = value; onfLed.Fill= value?new SolidColorBrush(Colors.Red) :new SolidColorBrush(Colors.White); } }
+	public bool On { set { on = value; onLed.Fill= value?new SolidColorBrush(Colors.Red) :new SolidColorBrush(Colors.White); } }
 	public Led()
 	{
 
@@ -22,9 +22,9 @@ public partial class Led : ContentView
 	/// <summary>
 	/// Repaints from the stored value, red for on, white for off.
 	/// </summary>
-	public void Updating()
+	public void Refresh()
     {
-		onfLed.Fill = on ? new SolidColorBrush(Colors.Red) : new SolidColorBrush(Colors.White);
+		onLed.Fill = on ? new SolidColorBrush(Colors.Red) : new SolidColorBrush(Colors.White);
 
 	}
 }

@@ -17,7 +17,7 @@ public partial class Led : ContentView
         set 
         { 
             on = value;
-            Updating();
+            Refresh();
         }
     }
 
@@ -29,17 +29,17 @@ public partial class Led : ContentView
     /// <summary>
     /// Keeps exactly one lamp image visible, and the label text follows the state.
     /// </summary>
-    public void Updating()
+    public void Refresh()
     {
         if (on)
         {
-            onfLed.IsVisible = true;
+            onLed.IsVisible = true;
             offLed.IsVisible = false;
             l1.Text = "USB Connected";
         }
         else
         {
-            onfLed.IsVisible = false;
+            onLed.IsVisible = false;
             offLed.IsVisible = true;
             l1.Text = "USB Not Connected";
         }

@@ -52,14 +52,14 @@ public partial class TabControl : ContentView
             l.AutomationId = i.ToString();
             TabEventArgs tabEventArgs = new TabEventArgs(i);
             // Copy of i so each handler keeps its own index rather than the shared loop variable.
-            int placer = i;
+            int tabIndex = i;
 
             tap.Tapped += (object? o, TappedEventArgs e) =>
             {
                 TabChanged?.Invoke(l, tabEventArgs);
                 // Each step is 135: a 130-wide label plus a 1-wide separator with 2 margin on each
                 // side, so tab 2 lands at 270.
-                rect1.TranslateTo(placer * 130 + placer * 5,
+                rect1.TranslateTo(tabIndex * 130 + tabIndex * 5,
                     0, 250, Easing.CubicIn);
                 // The type check skips separators; every tab turns black before the tapped one
                 // turns white.
