@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Numerics;
 using System.Text;
 
 namespace usb2wifi;
@@ -202,7 +201,7 @@ public partial class MainPage : ContentPage
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         gridScanCerts.ClearRows();
-                        gridScanCerts.AddHeaders(new string[] { "Name                                        |", "Size                                 |" });
+                        gridScanCerts.AddHeaders("Name                                        |", "Size                                 |");
                         for (int l = 0; l < scannedUsbCerts.Count; l++) gridScanCerts.AddRow(scannedUsbCerts[l].CertIndex, scannedUsbCerts[l].ToStringArray());
                     });
 
@@ -294,7 +293,7 @@ public partial class MainPage : ContentPage
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         gridListCertsDir.ClearRows();
-                        gridListCertsDir.AddHeaders(new string[] { "Uploaded Certs                       |", "Size                                 |" });
+                        gridListCertsDir.AddHeaders("Uploaded Certs                       |", "Size                                 |");
                         for (int l = 0; l < uploadedUsbCerts.Count; l++) gridListCertsDir.AddRow(uploadedUsbCerts[l].CertIndex, uploadedUsbCerts[l].ToStringArray());
                     });
 
@@ -308,7 +307,7 @@ public partial class MainPage : ContentPage
                     DisplayAlert("Info", "No certificate detected!", "OK");
 
                     gridListCertsDir.ClearRows();
-                    gridListCertsDir.AddHeaders(new string[] { "Uploaded Certs                       |", "Size                                 |" });
+                    gridListCertsDir.AddHeaders("Uploaded Certs                       |", "Size                                 |");
                     uploadedUsbCerts.Clear();
                 });
             }
@@ -388,7 +387,7 @@ public partial class MainPage : ContentPage
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         gridScanCerts2.ClearRows();
-                        gridScanCerts2.AddHeaders(new string[] { "Name                                        |", "Size                                 |" });
+                        gridScanCerts2.AddHeaders("Name                                        |", "Size                                 |");
                         for (int l = 0; l < uploadedUsbCerts2.Count; l++) gridScanCerts2.AddRow(uploadedUsbCerts2[l].CertIndex, uploadedUsbCerts2[l].ToStringArray());
                     });
 
@@ -402,7 +401,7 @@ public partial class MainPage : ContentPage
                     DisplayAlert("Info", "No certificate detected!", "OK");
 
                     gridScanCerts2.ClearRows();
-                    gridScanCerts2.AddHeaders(new string[] { "Name                                        |", "Size                                 |" });
+                    gridScanCerts2.AddHeaders("Name                                        |", "Size                                 |");
                     uploadedUsbCerts2.Clear();
                 });
             }
@@ -686,7 +685,7 @@ public partial class MainPage : ContentPage
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
                         gridscannedUsbWPA.ClearRows();
-                        gridscannedUsbWPA.AddHeaders(new string[] { "Name                                        |", "Size                                 |" });
+                        gridscannedUsbWPA.AddHeaders("Name                                        |", "Size                                 |");
                         for (int l = 0; l < scannedUsbWPA.Count; l++) gridscannedUsbWPA.AddRow(scannedUsbWPA[l].CertIndex, scannedUsbWPA[l].ToStringArray());
                     });
 

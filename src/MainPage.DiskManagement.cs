@@ -1,6 +1,3 @@
-using Microsoft.Maui.Devices;
-using System.Runtime.CompilerServices;
-
 namespace usb2wifi;
 
 

@@ -34,10 +34,10 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --sharetotaltimeout {timeout}");
         optionsData.ComputerScanTimeout = timeout;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Computer Scan Timeout Set Succesfull!", "Computer Scan Timeout Set Error!", ComputerScanTimeoutLoader);
-        }));
+        });
     }
 
     #endregion Computer Scan Timeout
@@ -68,10 +68,10 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --shareperiod {period}");
         optionsData.ComputerScanPeriod = period;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Computer Scan Period Set Succesfull!", "Computer Scan Period Set Error!", ComputerScanPeriodLoader);
-        }));
+        });
     }
 
     #endregion Computer Scan Period
@@ -100,10 +100,10 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --listtimeout {timeout}");
         optionsData.ComputerCheckTimeout = timeout;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Folder Scan TimeOut Set Succesfull!", "Folder Scan TimeOut Set Error!", FolderScanTimeOutLoader);
-        }));
+        });
     }
 
     #endregion Folder Scan TimeOut
@@ -165,10 +165,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand("usbwifi --setmode " + transferWay);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Transfer mode set succesfull!", "Transfer mode set error!", transferWayLoader);
-        }));
+        });
     }
 
     #endregion Transfer Mode Settings
@@ -269,10 +269,10 @@ public partial class MainPage : ContentPage
         // The command is written on the UI thread first, and the reply is read in the background
         // afterwards. This order matters because the reader clears OUT.txt and then waits for the
         // stick to fill it again.
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutShowCurrentMode(ShowCurrentModeLoader);
-        }));
+        });
     }
     #endregion Show Current Mode
 
@@ -303,10 +303,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand("usbwifi --set2wayoption " + twoWayOption);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Two-way Options set succesfull!", "Two-way Options set error!", transferModeA1Loader);
-        }));
+        });
     }
 
     #endregion Transfer Mode A1 Settings
@@ -320,10 +320,10 @@ public partial class MainPage : ContentPage
         // or "off".
         string isChecked = transferModeA3CheckBox.IsChecked ? "1" : "0";
         WriteSimpleCommand("usbwifi --delete-attempts " + isChecked);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Mirror Machine Explanation set succesfull!", "Mirror Machine Explanation set error!", transferModeA3Loader);
-        }));
+        });
     }
 
     #endregion Transfer Mode A3 Settings
@@ -394,10 +394,10 @@ public partial class MainPage : ContentPage
         // text. The same pattern is used for quiet time, reserve space, max depth, max files, max
         // file size, wake-up delay, transfer timer and pings sent.
         optionsData.detachTime = detachTime;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Detach time set succesfull!", "Detach time set error!", detachTimeLoader);
-        }));
+        });
     }
 
     #endregion detach Time
@@ -423,10 +423,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.QuietTime = quietTime;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Quiet time set succesfull!", "Quiet time set error!", QuietTimeBtnLoader);
-        }));
+        });
     }
     #endregion Quiet Time
 
@@ -436,12 +436,12 @@ public partial class MainPage : ContentPage
     {
         string isChecked = HideOnUSBWIFIFolderOnTheStickCheckBox.IsChecked ? "on" : "off";
         WriteSimpleCommand("usbwifi --hidelocal " + isChecked);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Hide the USBWIFI folder on the stick set succesfull!",
                 "Hide the USBWIFI folder on the stick. set error!",
                 HideOnUSBWIFIFolderOnTheStickBtnLoader);
-        }));
+        });
     }
 
     #endregion Hide Folder On The Stick
@@ -452,12 +452,12 @@ public partial class MainPage : ContentPage
     {
         string isChecked = HideOnSharedFolderCheckBox.IsChecked ? "on" : "off";
         WriteSimpleCommand("usbwifi --hideremote " + isChecked);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk(" Hide USBWIFI Command Folder (on shared folder) set succesfull!",
                 " Hide USBWIFI Command Folder (on shared folder) set error!",
                 HideOnSharedFolderBtnLoader);
-        }));
+        });
     }
 
     #endregion Hide Command Folder On Shared Folder
@@ -483,10 +483,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.ReserveDiskSpace = reserveDiskSpace;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Reserve Disk Space set succesfull!", "Reserve Disk Space set error!", ReserveDiskSpaceLoader);
-        }));
+        });
     }
 
     #endregion Reserve disk space
@@ -512,10 +512,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.MaxScanDepth = maxScanDepth;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Maximum Directory Depth set succesfull!", "Maximum Directory Depth set error!", MaxScanDepthLoader);
-        }));
+        });
     }
 
     #endregion Maximum Directory Depth
@@ -541,10 +541,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.MaxFilesAllowed = maxFilesAllowed;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Maximum Files Scanned set succesfull!", "Maximum Files Scanned set error!", MaxFilesAllowedLoader);
-        }));
+        });
     }
     #endregion Maximum file scanned
 
@@ -568,10 +568,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.MaxFileSize = maxFileSize;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Maximum File Size set succesfull!", "Maximum File Size set error!", MaxFileSizeLoader);
-        }));
+        });
     }
     #endregion Max File Size
 
@@ -600,10 +600,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand("usbwifi --detach " + disconnectMethod);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Set Disconnect Method set succesfull!", "Set Disconnect Method set error!", SetDisconnectMethodLoader);
-        }));
+        });
     }
 
     #endregion Set up of disconnection method Time
@@ -629,10 +629,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.WakeupDelay = wakeupDelay;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Wakeup Delay set succesfull!", "Wakeup Delay set error!", WakeupDelayLoader);
-        }));
+        });
     }
     #endregion Wake-up delay time
 
@@ -648,12 +648,12 @@ public partial class MainPage : ContentPage
         // The command name is taken directly from the value of the selected radio option, which
         // ChangeIPAddressModeRadio_OnSelect stores.
         WriteSimpleCommand("usbwifi --" + ChangeIPAddressMode);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("IP Type set succesfull!",
                       "IP Type set error!",
                       IpTypeLoader);
-        }));
+        });
     }
 
     private void StaticIPBtn_Clicked(object sender, EventArgs e)
@@ -670,12 +670,12 @@ public partial class MainPage : ContentPage
 
         // The trimmed text is sent, as it was validated.
         WriteSimpleCommand("usbwifi --ip \"" + StaticIPTxt.Text?.Trim() + "\"");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Static IP Address set succesfull!",
                  "Static IP Address set error!",
                  StaticIPLoader);
-        }));
+        });
     }
 
     private void GatewayIPBtn_Clicked(object sender, EventArgs e)
@@ -691,12 +691,12 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand("usbwifi --gateway \"" + GatewayIPTxt.Text?.Trim() + "\"");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Gateway IP Address set succesfull!",
                  "Gateway IP Address set error!",
                  GatewayIPLoader);
-        }));
+        });
     }
 
     /// <summary>
@@ -708,18 +708,18 @@ public partial class MainPage : ContentPage
     {
         if (usb)
         {
-            MainThread.BeginInvokeOnMainThread(new Action(() =>
+            MainThread.BeginInvokeOnMainThread(() =>
             {
                 aIndicator.IsRunning = true;
                 SetCommandControlsEnabled(false);
-            }));
+            });
             if (path is null)
             {
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = false;
                     SetCommandControlsEnabled(true);
-                }));
+                });
                 return;
             }
             try
@@ -739,13 +739,13 @@ public partial class MainPage : ContentPage
                     // the next attempt.
                     if (fileContent.Length < 1) { continue; }
 
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         // Slides the dialog in to x = 0. ImageButton_Clicked slides it back out to
                         // -500 and clears the text.
                         folderStatusShareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
                         folderStatusShareMessage.Text = fileContent;
-                    }));
+                    });
                     break;
                 }
                 catch (Exception e)
@@ -754,30 +754,30 @@ public partial class MainPage : ContentPage
                     continue;
                 }
             }
-            MainThread.BeginInvokeOnMainThread(new Action(() =>
+            MainThread.BeginInvokeOnMainThread(() =>
             {
                 aIndicator.IsRunning = false;
                 SetCommandControlsEnabled(true);
-            }));
+            });
         }
     }
 
     private void IpConfigInfoBtn_Clicked(object sender, EventArgs e)
     {
         WriteSimpleCommand("usbwifi --ifconfig");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutIpInfo(IpConfigInfoLoader);
-        }));
+        });
     }
 
     private void IpRouteInfoBtn_Clicked(object sender, EventArgs e)
     {
         WriteSimpleCommand("usbwifi --iproute");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutIpInfo(IpRouteInfoLoader);
-        }));
+        });
     }
 
     private void SetCustomDNSBtn_Clicked(object sender, EventArgs e)
@@ -787,12 +787,12 @@ public partial class MainPage : ContentPage
         if (SetCustomDNSTxt.Text == "" || SetCustomDNSTxt.Text == null)
         {
             WriteSimpleCommand("usbwifi --dns \"" + dns + "\"");
-            Task.Run(new Action(() =>
+            Task.Run(() =>
             {
                 ReadOutOk("Custon DNS set succesfull!",
                      "Custon DNS set error!",
                      SetCustomDNSLoader);
-            }));
+            });
             return;
         }
         dns = SetCustomDNSTxt.Text.Trim();
@@ -808,12 +808,12 @@ public partial class MainPage : ContentPage
             }
         }
         WriteSimpleCommand("usbwifi --dns \"" + dns + "\"");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Custon DNS set succesfull!",
                  "Custon DNS set error!",
                  SetCustomDNSLoader);
-        }));
+        });
     }
 
     #endregion Ip Settings
@@ -839,10 +839,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.TransferTimer = transferTimer;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Transfer Timer set succesfull!", "Transfer Timer set error!", SetTransferTimerLoader);
-        }));
+        });
     }
 
     #endregion Set up Transfer Timer
@@ -874,10 +874,10 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --arpingtimeout {pingTimeout}");
         optionsData.PingTimeout = pingTimeout;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Ping Timeout set succesfull!", "Ping Timeout set error!", PingTimeoutLoader);
-        }));
+        });
     }
 
 
@@ -894,10 +894,10 @@ public partial class MainPage : ContentPage
         }
 
         WriteSimpleCommand("usbwifi --arpingtarget \"" + PingTargetTxt.Text?.Trim() + "\"");
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Ping Target set succesfull!", "Ping Target set error!", PingTargetLoader);
-        }));
+        });
     }
 
     private void PingsSentBtn_Clicked(object sender, EventArgs e)
@@ -919,10 +919,10 @@ public partial class MainPage : ContentPage
 
         }
         optionsData.PingsSent = pingsSent;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Pings Sent set succesfull!", "Pings Sent set error!", PingsSentLoader);
-        }));
+        });
     }
 
 
@@ -949,10 +949,10 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --arpingpercent {failurePercent}");
         optionsData.FailurePercent = failurePercent;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Failure Percent set succesfull!", "Failure Percent set error!", FailurePercentLoader);
-        }));
+        });
     }
 
     private void PingSleepBtn_Clicked(object sender, EventArgs e)
@@ -978,19 +978,19 @@ public partial class MainPage : ContentPage
 
         WriteSimpleCommand($"usbwifi --arpingsleep {pingSleep}");
         optionsData.PingSleep = pingSleep;
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Ping Sleep set succesfull!", "Ping Sleep set error!", PingSleepLoader);
-        }));
+        });
     }
     private void DisablePingTestBtn_Clicked(object sender, EventArgs e)
     {
         string isChecked = DisablePingTestCheckBox.IsChecked ? "on" : "off";
         WriteSimpleCommand("usbwifi --arping " + isChecked);
-        Task.Run(new Action(() =>
+        Task.Run(() =>
         {
             ReadOutOk("Disable Ping Test set succesfull!", "Disabl ePing Test set error!", DisablePingTestLoader);
-        }));
+        });
     }
 
     #endregion Ping settings

@@ -2,18 +2,9 @@ namespace usb2wifi;
 
 using System;
 using System.IO;
-using System.Security.Cryptography.X509Certificates;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Compatibility;
-using Microsoft.Maui.Controls.Internals;
-using Microsoft.Maui.Controls.Platform;
 using Microsoft.Maui.Graphics;
-using usb2wifi;
-using System.Timers;
-using Microsoft.Maui.Dispatching;
-using Microsoft.Maui.Storage;
-using System.Numerics;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;

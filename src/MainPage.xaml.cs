@@ -1,6 +1,4 @@
-using Microsoft.Win32;
 using System.Text;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using usb2wifi.Controls;
 
@@ -78,8 +76,7 @@ namespace usb2wifi
         {
             try
             {
-                DriveInfo[] allDrives = DriveInfo.GetDrives();
-                return allDrives;
+                return DriveInfo.GetDrives();
             }
             catch(Exception ex)
             {
@@ -109,12 +106,12 @@ namespace usb2wifi
 
 
                             found = true;
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 led1.On = true;
 
                                 
-                            }));
+                            });
 
                             // The loop does not stop at a match, so the last drive whose label
                             // contains USB2WIFI sets path.
@@ -131,11 +128,11 @@ namespace usb2wifi
             }
             catch (Exception ex)
             {
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     this.DisplayAlert("Error", ex.Message, "OK");
 
-                }));
+                });
                 path = null;
             }
             finally
@@ -144,10 +141,10 @@ namespace usb2wifi
                 if (!usb)
                 {
                     path = null;
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         led1.On = false;
-                    }));
+                    });
                 }
             }
         }
@@ -159,12 +156,12 @@ namespace usb2wifi
                 // In manual mode the adapter counts as present only when a USBWIFI folder exists
                 // under the chosen drive path. When it is absent, path keeps its old value and
                 // only the usb flag changes.
-                usb = Directory.Exists(d) ? true : false;
+                usb = Directory.Exists(d);
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     led1.On = usb;
-                }));
+                });
 
                 if (usb)
                 {
@@ -175,10 +172,10 @@ namespace usb2wifi
             {
                 usb = false;
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     led1.On = false;
-                }));
+                });
             }
         }
         private void ContentPage_Loaded(object sender, EventArgs e)
@@ -248,8 +245,8 @@ namespace usb2wifi
                     gButtons[i].Check = false;
                 }
             }
-            // There are 11 pages, so an index past the array only changes the button state.
-            if (e.Index < 11)
+            // An index past the pages array only changes the button state.
+            if (e.Index < pages.Length)
             {
                 pages[e.Index].IsVisible = true;
             }
@@ -270,18 +267,18 @@ namespace usb2wifi
             if (usb)
             {
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     wifiLoader.IsRunning = true;
                     SetCommandControlsEnabled(false);
-                }));
+                });
                 if (path == null)
                 {
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         wifiLoader.IsRunning = false;
                         SetCommandControlsEnabled(true);
-                    }));
+                    });
                     return;
                 }
                 try
@@ -332,7 +329,7 @@ namespace usb2wifi
                                 });
                                 count++;
                             }
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 grid1.ClearRows();
                                 grid1.AddHeaders("SSID", "SIG", "AUTH", "MAC ADDRESS");
@@ -349,15 +346,15 @@ namespace usb2wifi
                                 {
                                     grid1.AddRow(wifies[k].WifiIndex , wifies[k].ToStringArray());
                                 }
-                            }));
+                            });
                             break;
                         }
                         else
                         {
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 this.DisplayAlert("Error", "Scanning error! please try again!", "OK");
-                            }));
+                            });
                             break;
                         }
                     }
@@ -367,11 +364,11 @@ namespace usb2wifi
                     }
                 }
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     wifiLoader.IsRunning = false;
                     SetCommandControlsEnabled(true);
-                }));
+                });
             }
         }
 
@@ -418,9 +415,9 @@ namespace usb2wifi
                         // An empty password skips the length check and is sent as empty quotes.
                         // The 8 to 63 character rule applies only in passphrase mode (-p); key
                         // mode (-k) sends any length.
-                        if (!(result == ""))
+                        if (result != "")
                         {
-                            if (!(result?.Length >= 8 && result?.Length <= 63))
+                            if (!(result.Length >= 8 && result.Length <= 63))
                             {
                                 if (!passSwitcher.Toggle)
                                 {
@@ -535,18 +532,18 @@ namespace usb2wifi
             if (usb)
             {
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = true;
                     SetCommandControlsEnabled(false);
-                }));
+                });
                 if (path == null)
                 {
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         aIndicator.IsRunning = false;
                         SetCommandControlsEnabled(true);
-                    }));
+                    });
                     return;
                 }
                 try
@@ -583,18 +580,18 @@ namespace usb2wifi
 
 
 
-							MainThread.BeginInvokeOnMainThread(new Action(() =>
+							MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 this.DisplayAlert("Wifi Status", status.ToString() +        "\n" + router.ToString(), "OK");
-                            }));
+                            });
                             break;
                         }
                         else
                         {
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 this.DisplayAlert("Error", "Status error! please try again!", "OK");
-                            }));
+                            });
                             break;
                         }
                           
@@ -606,11 +603,11 @@ namespace usb2wifi
                    
                 }
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = false;
                     SetCommandControlsEnabled(true);
-                }));
+                });
             }
         }
 
@@ -623,18 +620,18 @@ namespace usb2wifi
             if (usb)
             {
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = true;
                     SetCommandControlsEnabled(false);
-                }));
+                });
                 if (path == null)
                 {
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         aIndicator.IsRunning = false;
                         SetCommandControlsEnabled(true);
-                    }));
+                    });
                     return;
                 }
                 try
@@ -658,12 +655,12 @@ namespace usb2wifi
                         {
                             continue;
                         }
-                        MainThread.BeginInvokeOnMainThread(new Action(() =>
+                        MainThread.BeginInvokeOnMainThread(() =>
                         {
                             // This slides the share-status dialog into view in 250 ms.
                             folderStatusShareDialog.TranslateTo(0, 0, 250, Easing.SinInOut);
                             folderStatusShareMessage.Text = fileContent;
-                        }));
+                        });
                         break;
                     }
                     catch (Exception ex)
@@ -672,11 +669,11 @@ namespace usb2wifi
                     }
                 }
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = false;
                     SetCommandControlsEnabled(true);
-                }));
+                });
             }
         }
         void ReadOutShareStatus(ActivityIndicator aIndicator)
@@ -684,18 +681,18 @@ namespace usb2wifi
             if (usb)
             {
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = true;
                     SetCommandControlsEnabled(false);
-                }));
+                });
                 if (path == null)
                 {
-                    MainThread.BeginInvokeOnMainThread(new Action(() =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         aIndicator.IsRunning = false;
                         SetCommandControlsEnabled(true);
-                    }));
+                    });
                     return;
                 }
                 try
@@ -735,7 +732,7 @@ namespace usb2wifi
                                 });
                                 count++;
                             }
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 gridShareFolders.ClearRows();
                                 gridShareFolders.AddHeaders("Share Name", "Computer", "IP Address", "Workgroup");
@@ -743,15 +740,15 @@ namespace usb2wifi
                                 {
                                     gridShareFolders.AddRow(shareFolders[k].FolderIndex, shareFolders[k].ToStringArray());
                                 }
-                            }));
+                            });
                             break;
                         }
                         else
                         {
-                            MainThread.BeginInvokeOnMainThread(new Action(() =>
+                            MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 this.DisplayAlert("Error", "Scanning error or not connected! please try again!", "OK");
-                            }));
+                            });
                             break;
                         }
 
@@ -762,11 +759,11 @@ namespace usb2wifi
                     }
                 }
 
-                MainThread.BeginInvokeOnMainThread(new Action(() =>
+                MainThread.BeginInvokeOnMainThread(() =>
                 {
                     aIndicator.IsRunning = false;
                     SetCommandControlsEnabled(true);
-                }));
+                });
             }
         }
         private void basicScanFolderBtn_Clicked(object sender, EventArgs e)

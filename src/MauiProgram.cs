@@ -1,5 +1,3 @@
-using Microsoft.Extensions.Logging;
-
 namespace usb2wifi;
 
 public static class MauiProgram

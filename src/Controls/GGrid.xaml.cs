@@ -98,7 +98,7 @@ public partial class GGrid : ContentView
         {
             if(grid1.Children[i] is ISelectingRow row)
             {
-                if (row?.RowIndex == e.SelectedIndex)
+                if (row.RowIndex == e.SelectedIndex)
                 {
                     row.BackgroundColor = new Color(145, 171, 196);
                 }

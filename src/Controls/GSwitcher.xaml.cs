@@ -1,5 +1,3 @@
-using static System.Net.Mime.MediaTypeNames;
-
 namespace usb2wifi.Controls;
 
 public partial class GSwitcher : ContentView

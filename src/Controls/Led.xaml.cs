@@ -1,8 +1,5 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
-using Microsoft.Maui.Controls.Internals;
-using Microsoft.Maui.Layouts;
 
 namespace usb2wifi.Controls;
 

@@ -1,11 +1,7 @@
-using Microsoft.Maui.Controls.Shapes;
 using System;
 
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
-using Microsoft.Maui.Controls.Internals;
-using Microsoft.Maui.Layouts;
 
 namespace usb2wifi.Controls;
 
