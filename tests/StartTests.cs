@@ -2,7 +2,7 @@ using Xunit;
 
 namespace usb2wifi.Tests;
 
-/// <summary>Jobs that need a start of their own: stubs/MauiHost runs as a process, as the README starts it.</summary>
+/// <summary>What needs a start of its own: stubs/MauiHost runs as a process, as the README starts it.</summary>
 [Collection("app")]
 public class StartTests(AppFixture app)
 {
