@@ -660,8 +660,7 @@ public partial class MainPage : ContentPage
     {
         if (StaticIPTxt.Text != "" && StaticIPTxt.Text != null)
         {
-            string? newIp = StaticIPTxt?.Text?.Trim();
-            if (!Regex.IsMatch(newIp!, "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
+            if (!Regex.IsMatch(StaticIPTxt.Text.Trim(), "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
             {
                 DisplayAlert("Error", "Desired static ip must be in form xxx.xxx.xxx.xxx", "OK");
                 return;
@@ -682,8 +681,7 @@ public partial class MainPage : ContentPage
     {
         if (GatewayIPTxt.Text != "" && GatewayIPTxt.Text != null)
         {
-            string? newIp = GatewayIPTxt?.Text?.Trim();
-            if (!Regex.IsMatch(newIp!, "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
+            if (!Regex.IsMatch(GatewayIPTxt.Text.Trim(), "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
             {
                 DisplayAlert("Error", "Desired static ip must be in form xxx.xxx.xxx.xxx", "OK");
                 return;
@@ -885,8 +883,7 @@ public partial class MainPage : ContentPage
     {
         if (PingTargetTxt.Text != "" && PingTargetTxt.Text != null)
         {
-            string? newIp = PingTargetTxt?.Text?.Trim();
-            if (!Regex.IsMatch(newIp!, "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
+            if (!Regex.IsMatch(PingTargetTxt.Text.Trim(), "^\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}$"))
             {
                 DisplayAlert("Error", "Desired static ip must be in form xxx.xxx.xxx.xxx", "OK");
                 return;

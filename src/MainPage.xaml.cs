@@ -895,7 +895,7 @@ namespace usb2wifi
 			// checked: four dot-separated groups of one to three digits.
 			if (ipOverrideTxt.Text != "" && ipOverrideTxt.Text != null)
 			{
-				if (!Regex.IsMatch(ipOverrideTxt?.Text?.Trim(), @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$"))
+				if (!Regex.IsMatch(ipOverrideTxt.Text.Trim(), @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$"))
 				{
 					this.DisplayAlert("Error", "Desired static ip must be in form xxx.xxx.xxx.xxx", "OK");
 					return;
@@ -936,7 +936,7 @@ namespace usb2wifi
 			// must have the four-group digit shape.
 			if (FullScanRangeTxt.Text != "" && FullScanRangeTxt.Text != null)
 			{
-				if (!Regex.IsMatch(FullScanRangeTxt?.Text?.Trim(), @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$"))
+				if (!Regex.IsMatch(FullScanRangeTxt.Text.Trim(), @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$"))
 				{
 					this.DisplayAlert("Error", "Desired static ip must be in form xxx.xxx.xxx.xxx", "OK");
 					return;

@@ -32,9 +32,7 @@ public partial class TabControl : ContentView
         for (int i = 0; i < tabs.Length; i++)
         {
             Label l = new Label();
-            TapGestureRecognizer tap = new TapGestureRecognizer()
-            {
-            };
+            TapGestureRecognizer tap = new TapGestureRecognizer();
             l.GestureRecognizers.Add(tap);
             l.Text = tabs[i];
             l.HeightRequest = 40;
